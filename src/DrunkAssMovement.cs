@@ -96,7 +96,7 @@ public class DrunkAssMovement : MonoBehaviour
 
         leftFoot.AddForce(Vector3.down * downForce);
 
-        leftFoot.AddForce(Vector3.down * downForce);
+        rightFoot.AddForce(Vector3.down * downForce);
         // The head is pulled up at twice the foot pull, giving the wobbly standing pose.
         head.AddForce(Vector3.up * downForce * 2f);
         
