@@ -50,13 +50,17 @@ public class Player : MonoBehaviour
     }
 
     // Update is called once per frame
-    void FixedUpdate()
+    void Update()
     {
         MouseMovement();
+    }
 
-        // Damping the previous velocity each tick makes the player glide to a stop when keys are
+    void FixedUpdate()
+    {
+        // Damping the previous ground velocity each tick makes the player glide to a stop when keys are
         // released.
         Vector3 velocity = rb.velocity * dampenFactor;
+        velocity.y = rb.velocity.y;
         float forceConstant = force * Time.fixedDeltaTime;
 
         Vector3 newDir = transform.forward;

@@ -49,8 +49,9 @@ public class JobTests
         Assert.True(body.position.z > 1f && Math.Abs(body.position.x) < 1e-4f);
         Game.Run("look 6 0");
         Assert.Equal(90f, body.localEulerAngles.y, 3);
-        Game.Run("wait 100");
-        Assert.True(body.GetComponent<Rigidbody>().velocity.magnitude < 1e-3f);
+        body.GetComponent<Rigidbody>().velocity += Vector3.down;
+        Game.Run("wait 200");
+        Assert.Equal(Vector3.down, body.GetComponent<Rigidbody>().velocity);
         Vector3 stopped = body.position;
         Game.Run("wa 50");
         Assert.True(body.position.x - stopped.x > 1f && body.position.z - stopped.z > 1f);
