@@ -91,7 +91,7 @@ public class DrunkAssMovement : MonoBehaviour
         // keeping it upright.
         if (rigidBody.transform.position.y < originalY)
         {
-            rigidBody.AddForceAtPosition(Vector3.up * upForce, base.transform.position + Vector3.up * 1);
+            rigidBody.AddForceAtPosition(Vector3.up * upForce, transform.position + Vector3.up * 1);
         }
 
         leftFoot.AddForce(Vector3.down * downForce);
