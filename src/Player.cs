@@ -44,9 +44,7 @@ public class Player : MonoBehaviour
         float sign = Mathf.Sign(Vector3.Dot(n, Vector3.Cross(a, b)));
 
         // angle in [-179,180]
-        float signed_angle = angle * sign;
-
-        return signed_angle;
+        return angle * sign;
     }
 
     // Update is called once per frame
@@ -96,8 +94,6 @@ public class Player : MonoBehaviour
         }
 
         
-
-        Vector3 current = rb.velocity;
 
         // Caps horizontal and vertical speed together, so fast falls are clamped too.
         if (velocity.magnitude > maxForce)
