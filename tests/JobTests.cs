@@ -8,7 +8,7 @@ using Xunit;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>A test a job of shared/JOBS.md, played through example/'s scenes and commands.</summary>
+/// <summary>A test a job that the game offers, played through example/'s scenes and commands.</summary>
 public class JobTests
 {
     internal static PeoplePizzaControl Play()
